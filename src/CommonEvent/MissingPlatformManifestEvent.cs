@@ -1,0 +1,35 @@
+using TelemetryWrapper.CoreData;
+using SOSDataContract.BusinessData;
+using Microsoft.Dism;
+
+namespace SOSDataContract.CommonEvent
+{
+	/// <summary>
+	/// Status event raised when the update manifests are missing, carrying the manifest URL and the
+	/// DU version.
+	/// </summary>
+	public class MissingPlatformManifestEvent : SOSBaseEvent
+	{
+        private const string EVENT_NAME = "ERR_UPDATE_MISSING_MANIFESTS";
+        [TelemetryEvent(Name = "ManifestURL", IsEventData = true, IsStatusEvent = true)]
+        public string ManifestURL { get; set; }
+        [TelemetryEvent(Name = "DUVer", IsEventData = true, IsStatusEvent = true)]
+        public string DUVer { get; set; }
+
+        /// <summary>
+        /// Both values are stored exactly as passed, including null.
+        /// </summary>
+        public MissingPlatformManifestEvent(string manifestUrl, string duVer)
+        {
+            EventName = EVENT_NAME;
+            EventType = EventTypeEnum.STATUS;
+            ManifestURL = manifestUrl;
+            DUVer = duVer;
+        }
+        public override void GenerateDummyData()
+        {
+            ManifestURL = "https://downloads.vendor.example/FOLDER05033630M/1/86hy2mulwt4_Win10-x64.zip?uid=10efcf24-fcca-4234-a0a2-215ddd289788";
+            DUVer = "4.4.0.1122";
+        }
+    }
+}
