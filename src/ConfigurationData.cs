@@ -7,6 +7,7 @@ using System.Text;
 using utilities;
 using TelemetryWrapper.CoreData;
 using Microsoft.Win32;
+using TorritixExcaliburShare;
 
 namespace SOSDataContract
 {
