@@ -126,7 +126,7 @@ namespace SOSDataContract
                 string pluginName = "unknown", machineInfo = "NA", updateTimes = "0";
 
                 List<string> lines = Txt_Utils.ReadAllLines(MainOSContents.LocalMultiUpdateTxt);
-                if (lines != null && lines.Count > 3)
+                if (lines != null && lines.Count > 2)
                 {
                     pluginName = lines[0];
                     machineInfo = lines[1];
