@@ -31,7 +31,7 @@ namespace BIOSiQ
             {
                 try
                 {
-                    foreach (var record in shouldSendEvents ? Machine.Items("BIOSiQ", "Record") : Enumerable.Empty<System.Xml.Linq.XElement>())
+                    foreach (var record in Machine.Items("BIOSiQ", "Record").Where(r => shouldSendEvents))
                     {
                         var pairs = record.Elements("Pair").Select(p => new KeyValuePair<string, string>((string)p.Attribute("Key"), (string)p.Attribute("Value"))).ToList();
                         if (pairs.Any(p => p.Key == "Cat" && p.Value == "Alert"))
