@@ -38,7 +38,7 @@ namespace SOSDataContract.Tests
         {
             using (var machine = new TestMachine())
             {
-                File.WriteAllLines(MainOSContents.LocalMultiUpdateTxt, new[] { "Plugin 5.5.0.120", "MACHINE-7", "4" });
+                machine.WriteProductFile(MainOSContents.LocalMultiUpdateTxt, "Plugin 5.5.0.120", "MACHINE-7", "4");
 
                 Telemetry.PostTooManyUpdatesEvent();
 
@@ -56,7 +56,7 @@ namespace SOSDataContract.Tests
         {
             using (var machine = new TestMachine())
             {
-                File.WriteAllText(MainOSContents.LocalDeployerStatusXml, "<UpdateResultStatus><WinAppStatus>Success</WinAppStatus><WinreStatus>Failed</WinreStatus><SosStatus>Canceled</SosStatus></UpdateResultStatus>");
+                machine.WriteProductFile(MainOSContents.LocalDeployerStatusXml, "<UpdateResultStatus><WinAppStatus>Success</WinAppStatus><WinreStatus>Failed</WinreStatus><SosStatus>Canceled</SosStatus></UpdateResultStatus>");
                 Telemetry.PostDeployerStatusEvent();
 
                 XElement posted = machine.PostedEvents().Single();
@@ -64,7 +64,7 @@ namespace SOSDataContract.Tests
                 Assert.Equal(new[] { "Success", "Failed", "Canceled" }, new[] { "WinResult", "WreResult", "SosResult" }.Select(n => Field(posted, n)));
                 Assert.False(File.Exists(MainOSContents.LocalDeployerStatusXml));
 
-                File.WriteAllText(MainOSContents.LocalDeployerStatusXml, "not a status");
+                machine.WriteProductFile(MainOSContents.LocalDeployerStatusXml, "not a status");
                 Telemetry.PostDeployerStatusEvent();
 
                 Assert.Single(machine.PostedEvents());
@@ -78,7 +78,8 @@ namespace SOSDataContract.Tests
             using (var machine = new TestMachine())
             {
                 string history = Path.Combine(TelemetryPathInfo.LocalTelemetryFolderInMainOS, "OS_repair_history.xml");
-                int entries = File.Exists(history) ? XElement.Load(history).Elements("Event").Count() : 0;
+                bool existed = File.Exists(history);
+                int entries = existed ? XElement.Load(history).Elements("Event").Count() : 0;
 
                 Telemetry.DoOSRepairCheck();
                 Telemetry.StopFromUtility();
@@ -88,6 +89,10 @@ namespace SOSDataContract.Tests
                 Assert.Equal("OSREPAIR_COMPLETE", (string)machine.PostedEvents().Single().Attribute("EventName"));
                 Assert.Equal("RepairResult=Passed", XElement.Load(history).Elements("Event").Skip(entries).Single().Value);
                 Assert.Equal("7", (string)XElement.Load(Path.Combine(machine.Folder, "machine.xml")).Element("Mailbox").Attribute("LastPassedRepairSessionID"));
+                if (!existed)
+                {
+                    File.Delete(history);
+                }
             }
         }
 
@@ -96,7 +101,7 @@ namespace SOSDataContract.Tests
         {
             using (var machine = new TestMachine())
             {
-                File.WriteAllLines(MainOSContents.LocalUpdateFailedTxt, new[] { "4.4.0.1122", "https://updates.example/manifest.xml" });
+                machine.WriteProductFile(MainOSContents.LocalUpdateFailedTxt, "4.4.0.1122", "https://updates.example/manifest.xml");
 
                 TelemetryUtils.ManifestUpdateFailed();
 
@@ -113,8 +118,7 @@ namespace SOSDataContract.Tests
         {
             using (var machine = new TestMachine())
             {
-                Directory.CreateDirectory(TelemetryPathInfo.TelemetryFolderInMainOS);
-                File.WriteAllText(Path.Combine(TelemetryPathInfo.TelemetryFolderInMainOS, "queued.xml"), "<Event />");
+                machine.WriteProductFile(Path.Combine(TelemetryPathInfo.TelemetryFolderInMainOS, "queued.xml"), "<Event />");
 
                 string eventPath = Telemetry.GetEventPath();
 
@@ -133,9 +137,7 @@ namespace SOSDataContract.Tests
         {
             using (var machine = new TestMachine(m => m.Root.Element("Sos").SetAttributeValue("Version", "6.1.0.7")))
             {
-                string session = Path.Combine(MainOSContents.ExcaliburDataFolder, "appsession", "sossession");
-                Directory.CreateDirectory(Path.GetDirectoryName(session));
-                File.WriteAllText(session, "S-42\n");
+                machine.WriteProductFile(Path.Combine(MainOSContents.ExcaliburDataFolder, "appsession", "sossession"), "S-42");
                 TelemetryService.Instance.CurrentApp = AppEnum.Sos;
 
                 new OTPEvent().PostEvent();

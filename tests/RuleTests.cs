@@ -126,8 +126,8 @@ namespace SOSDataContract.Tests
         {
             using (var machine = new TestMachine())
             {
-                File.WriteAllLines(MainOSContents.LocalMultiUpdateTxt, new[] { "", "", "3" });
-                File.WriteAllLines(MainOSContents.LocalUpdateFailedTxt, new[] { "", "" });
+                machine.WriteProductFile(MainOSContents.LocalMultiUpdateTxt, "", "", "3");
+                machine.WriteProductFile(MainOSContents.LocalUpdateFailedTxt, "", "");
 
                 Telemetry.PostTooManyUpdatesEvent();
                 TelemetryUtils.ManifestUpdateFailed();
@@ -152,12 +152,10 @@ namespace SOSDataContract.Tests
         [Fact]
         public void GetAppsessionId_ReadsAppsSessionFolder()
         {
-            using (new TestMachine())
+            using (var machine = new TestMachine())
             {
                 Assert.Equal("NA", Telemetry.GetAppsessionId(AppEnum.PostOSRI));
-                string postOsri = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "SARemediation", "Torritix", "PostOSRI", "sossession");
-                Directory.CreateDirectory(Path.GetDirectoryName(postOsri));
-                File.WriteAllText(postOsri, "P-9");
+                machine.WriteProductFile(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "SARemediation", "Torritix", "PostOSRI", "sossession"), "P-9");
 
                 Assert.Equal("P-9", Telemetry.GetAppsessionId(AppEnum.PostOSRI));
                 Assert.Equal("NA", Telemetry.GetAppsessionId(AppEnum.Agents));

@@ -23,6 +23,7 @@ namespace SOSDataContract.Tests
     public sealed class TestMachine : IDisposable
     {
         private static readonly string CommonData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+        private readonly List<string> _productFiles = new List<string>();
         private readonly string[] _createdRoots = new[] { "Torritix", "SARemediation" }.Select(r => Path.Combine(CommonData, r)).Where(r => !Directory.Exists(r)).ToArray();
 
         public string Folder { get; } = Path.Combine(Path.GetTempPath(), "sos-test-" + Guid.NewGuid().ToString("N"));
@@ -53,6 +54,16 @@ namespace SOSDataContract.Tests
             new OTPEvent { SOSVersion = "NA", AgentVersion = "NA", PluginVersion = "NA", AppSessionID = "NA", Sosstatus = "NA", Wrestatus = "NA", Imagestatus = "NA", SOSInvocationType = "NA", Sender = "NA" };
         }
 
+        /// <summary>
+        /// Writes a file of the product's (a record or session file), removed again at the end.
+        /// </summary>
+        public void WriteProductFile(string path, params string[] lines)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllLines(path, lines);
+            _productFiles.Add(path);
+        }
+
         public List<XElement> PostedEvents()
         {
             return Directory.Exists(Events) ? Directory.GetFiles(Events).OrderBy(f => f).Select(f => XElement.Load(f)).ToList() : new List<XElement>();
@@ -66,6 +77,7 @@ namespace SOSDataContract.Tests
         public void Dispose()
         {
             Telemetry.Dispose();
+            _productFiles.ForEach(File.Delete);
             foreach (string root in _createdRoots.Where(Directory.Exists))
             {
                 Directory.Delete(root, true);
