@@ -14,15 +14,12 @@ namespace diskmgmt
     {
         Unspecified = 0,
         HDD = 3,
-        SSD = 4,
-        SCM = 5
+        SSD = 4
     }
 
     public enum PartitionClass
     {
         Basic,
-        System,
-        Reserved,
         Recovery
     }
 
