@@ -23,11 +23,20 @@ namespace utilities
         }
 
         /// <summary>
-        /// Bytes of all the files below the folder.
+        /// Bytes of all the files below the folder. A folder that may not be listed
+        /// counts as empty; that is logged, never thrown.
         /// </summary>
         public static long GetDirectorySize(DirectoryInfo directory)
         {
-            return directory.GetFiles("*", SearchOption.AllDirectories).Sum(f => f.Length);
+            try
+            {
+                return directory.GetFiles().Sum(f => f.Length) + directory.GetDirectories().Sum(d => GetDirectorySize(d));
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                Logger.Warn("FileUtils.GetDirectorySize(): " + directory.FullName + " not listed: " + ex.Message);
+                return 0;
+            }
         }
     }
 }
