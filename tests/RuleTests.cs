@@ -38,6 +38,7 @@ namespace SOSDataContract.Tests
             Func<string, string, string> flag = (time, cat) => new BIOSiQEvent(Record("EventType", "Status", "Time Stamp", time, "Cat", cat)).FlagDistinct;
             Assert.Equal(flag("08:15", "Info"), flag("09:40", "Info"));
             Assert.NotEqual(flag("08:15", "Info"), flag("08:15", "Alert"));
+            Assert.NotEqual(action.FlagDistinct, new BIOSiQEvent(Record("EventType", "action", "Time Stamp", "08:15", "Name", "Secure Boot", "OldVal", "On", "NewVal", "Off", "Cat", "Info")).FlagDistinct);
         }
 
         [Theory]

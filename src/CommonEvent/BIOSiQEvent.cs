@@ -289,6 +289,8 @@ namespace SOSDataContract.CommonEvent
             // 5. Remove the consumed Key-Value pair
             // 6. Repead this work until could not find one family item, return GarbageString
 
+            // The whole record is kept for the event MD5, so that the consumed triads still count
+            var allKeyValuePairs = new List<KeyValuePair<string, string>>(keyValuePairs_BIOSiQInfoOrAlert);
             MultiTriad = GetValueFromDictionaryWithKey(Def_Name, ref keyValuePairs_BIOSiQInfoOrAlert);
 
             OldVal = GetValueFromDictionaryWithKey(Def_OldVal, keyValuePairs_BIOSiQInfoOrAlert);
@@ -319,7 +321,7 @@ namespace SOSDataContract.CommonEvent
             ExitBoot = GetValueFromDictionaryWithKey(Def_ExitBoot, keyValuePairs_BIOSiQInfoOrAlert);
 
             // Event MD5
-            FlagDistinct = MakeStringToMd5Key(keyValuePairs_BIOSiQInfoOrAlert);
+            FlagDistinct = MakeStringToMd5Key(allKeyValuePairs);
 
         }
 
