@@ -687,10 +687,11 @@ namespace SOSDataContract
                     if (!File.Exists(dellsupportPath))
                     {
                         Logger.Info(string.Format("TelemetryUtils.GetDellsupportStatus(): {0} not found", dellsupportPath));
-                        if (!File.Exists(_mountDsp))
+                        if (!Directory.Exists(_mountDsp))
                         {
                             // A separate mount point is used so the _mountDsp mount used for event
                             // storage is left alone. The temporary mount is then removed again.
+                            // When the partition is already mounted there, sos.wim is looked for there.
                             string tempMountDsp = Path.Combine(MainOSContents.ExcaliburDataFolder, "dellsupportTemp");
                             bool isSucess = PartitionHelper.TryMountPartition(PartitionHelper.CompID.TORRITIX_SUPPORT, tempMountDsp);
                             Logger.Info(string.Format("TelemetryUtils.CheckWreStatus().TryMount(): tryMount={0} ret={1}", tempMountDsp, isSucess));
@@ -703,6 +704,12 @@ namespace SOSDataContract
                                     dellsupportStatus = PartitionStatus.Mountable;
                             }
                             isSucess = PartitionHelper.TryUnmountPartition(PartitionHelper.CompID.TORRITIX_SUPPORT, tempMountDsp);
+                        }
+                        else
+                        {
+                            dellsupportPath = Path.Combine(_mountDsp, @"sources\sos.wim");
+                            if (!File.Exists(dellsupportPath))
+                                dellsupportStatus = PartitionStatus.Mountable;
                         }
                         Logger.Info(string.Format("TelemetryUtils.GetDellsupportStatus(): Retry {0} not found", dellsupportPath));
                     }
