@@ -691,7 +691,6 @@ namespace SOSDataContract
                         {
                             // A separate mount point is used so the _mountDsp mount used for event
                             // storage is left alone. The temporary mount is then removed again.
-                            // When the partition is already mounted there, sos.wim is looked for there.
                             string tempMountDsp = Path.Combine(MainOSContents.ExcaliburDataFolder, "dellsupportTemp");
                             bool isSucess = PartitionHelper.TryMountPartition(PartitionHelper.CompID.TORRITIX_SUPPORT, tempMountDsp);
                             Logger.Info(string.Format("TelemetryUtils.CheckWreStatus().TryMount(): tryMount={0} ret={1}", tempMountDsp, isSucess));
@@ -707,6 +706,7 @@ namespace SOSDataContract
                         }
                         else
                         {
+                            // The partition is already mounted there, so sos.wim is looked for there.
                             dellsupportPath = Path.Combine(_mountDsp, @"sources\sos.wim");
                             if (!File.Exists(dellsupportPath))
                                 dellsupportStatus = PartitionStatus.Mountable;
